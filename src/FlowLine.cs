@@ -39,6 +39,9 @@ namespace Welnonex.Flow
                         // does not match field text "5.0".
                         needThisLine = needThisLine && dc.Value == frmDataJson.GetValue(dc.FieldName).ToString();
                         break;
+                    case DataCompare.NotEqual:
+                        needThisLine = needThisLine && dc.Value != frmDataJson.GetValue(dc.FieldName).ToString();
+                        break;
                     case DataCompare.Larger:
                         needThisLine = needThisLine && c > v;
                         break;

@@ -46,7 +46,7 @@ namespace Welnonex.Flow
             {//无结束节点
                 result.message = "流程必须有结束节点";
             }
-            else if(nodes.Count(a => a.Value.type.Contains("end")) == 0)
+            else if(nodes.Count(a => a.Value.type.Contains("fork")) != nodes.Count(a => a.Value.type.Contains("join")))
             {//分支/合并节点校验
                 result.message = "分支/合并节点数量必须一致";
             }

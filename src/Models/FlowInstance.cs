@@ -500,6 +500,7 @@ namespace Welnonex.Flow.Models
                     this.previous_uidlist = "," + StringUtil.Join(this.previous_uidlist.SplitBy()) + "," + userid + ",";
                 }
             }
+            this.scheme_content = this.wfruntime.ToSchemeJson();
             return "";
         }
         /// <summary>
@@ -642,11 +643,10 @@ namespace Welnonex.Flow.Models
                 this.finish = this.wfruntime.instanceState;
             }
             // Writes the runtime's state back into scheme_content after every branch above.
-            // NodeReject does not do this.
             this.scheme_content = this.wfruntime.ToSchemeJson();
             if (notice != null)
             {
-                notice("1234");
+                notice(this.id);
             }
             return "";
         }
