@@ -54,15 +54,12 @@ namespace Welnonex.Flow
             return FlowNodeType.node;
         }
         /// <summary>
-        /// 驳回节点: the node given, else the one whose line leads to the current node; "" when that
-        /// is the start node or there is none, so the request is concluded.
+        /// 驳回节点: NodeReject asks only when it has none (rejectNodeId empty). The node whose line
+        /// leads to the current node; "" when that is the start node or there is none, so the
+        /// request is concluded.
         /// </summary>
         public string RejectNode(string rejectNodeId)
         {
-            if (string.IsNullOrEmpty(rejectNodeId) == false)
-            {
-                return rejectNodeId;
-            }
             FlowLine line = scheme.lines.Values.FirstOrDefault(a => a.to == currentNodeId);
             if (line == null || Nodes[line.from].type.Contains("start"))
             {
