@@ -27,11 +27,12 @@ namespace Welnonex.Flow
             bool needThisLine = true;
             foreach (DataCompare dc in this.Compares)
             {
-                // Value and the field's text are both parsed as decimal before the switch, for
-                // every operation including "=". Compares must not be null, and each named field
+                // Value and the field's text are parsed as decimal before the switch, except for
+                // "=" and "!=", which compare text. Compares must not be null, and each named field
                 // must exist in frmDataJson.
-                decimal v = decimal.Parse(dc.Value);
-                decimal c = decimal.Parse(frmDataJson.GetValue(dc.FieldName).ToString());
+                bool text = dc.Operation == DataCompare.Equal || dc.Operation == DataCompare.NotEqual;
+                decimal v = text ? 0 : decimal.Parse(dc.Value);
+                decimal c = text ? 0 : decimal.Parse(frmDataJson.GetValue(dc.FieldName).ToString());
                 switch (dc.Operation)
                 {
                     case DataCompare.Equal:

@@ -33,10 +33,11 @@ namespace Welnonex.Flow.Tests
         [Fact]
         public void CompareHoldsWhenEveryCompareHolds()
         {
-            var line = JsonConvert.DeserializeObject<FlowLine>("{Compares:[{Operation:'>',FieldName:'days',Value:'3'},{Operation:'!=',FieldName:'kind',Value:'1'}]}");
-            Assert.True(line.Compare(JObject.Parse("{days:5,kind:2}")));
-            Assert.False(line.Compare(JObject.Parse("{days:2,kind:2}")));
-            Assert.False(line.Compare(JObject.Parse("{days:5,kind:1}")));
+            var line = JsonConvert.DeserializeObject<FlowLine>("{Compares:[{Operation:'>',FieldName:'days',Value:'3'},{Operation:'!=',FieldName:'kind',Value:'1'},{Operation:'=',FieldName:'leave',Value:'事假'}]}");
+            Assert.True(line.Compare(JObject.Parse("{days:5,kind:2,leave:'事假'}")));
+            Assert.False(line.Compare(JObject.Parse("{days:2,kind:2,leave:'事假'}")));
+            Assert.False(line.Compare(JObject.Parse("{days:5,kind:1,leave:'事假'}")));
+            Assert.False(line.Compare(JObject.Parse("{days:5,kind:2,leave:'病假'}")));
         }
     }
 }
