@@ -378,7 +378,7 @@ namespace Welnonex.Flow.Models
                         // Sending back to a chosen node resolves that node's handlers again. The
                         // first of them gets the task, or the creator if there are none.
                         string next_makers = GetNodeMakers(wfruntime.Nodes[rejectNodeId]);
-                        var next_users = next_makers.SplitBy().ToArray();
+                        var next_users = next_makers.SplitBy();
                         AddTransitionRows.Add(new FlowTransition
                         {
                             id = System.Guid.NewGuid().ToString(),
@@ -475,7 +475,6 @@ namespace Welnonex.Flow.Models
                     // Unlike the joint path, the notice goes to the creator rather than to the
                     // target node's handlers.
                     string next_makers = GetNodeMakers(this.wfruntime.Nodes[rejectNodeId]);
-                    var next_users = next_makers.SplitBy().ToArray();
                     AddTransitionRows.Add(new FlowTransition
                     {
                         id = System.Guid.NewGuid().ToString(),
@@ -585,7 +584,7 @@ namespace Welnonex.Flow.Models
                     // Vote passed: resolve the next node's handlers. GetNextMakers throws when
                     // there is no next node.
                     string next_makers = GetNextMakers(this.wfruntime);
-                    var next_users = next_makers.SplitBy().ToArray();
+                    var next_users = next_makers.SplitBy();
                     AddTransitionRows.Add(new FlowTransition
                     {
                         id = System.Guid.NewGuid().ToString(),
@@ -618,7 +617,7 @@ namespace Welnonex.Flow.Models
                 string next_makers = GetNextMakers(this.wfruntime);
                 // With no next handlers, for example at an end node, the system is notified and
                 // the creator is named.
-                var next_makerArr = next_makers.SplitBy().ToArray();
+                var next_makerArr = next_makers.SplitBy();
                 AddTransitionRows.Add(new FlowTransition
                 {
                     id = System.Guid.NewGuid().ToString(),
