@@ -279,7 +279,7 @@ namespace Welnonex.Flow.Models
                 to_name = "",
                 notice_type = users.Length > 0 ? NoticeType.start : NoticeType.system,
                 notice_userid = users.Length > 0 ? users[0] : "",
-                finish = 0,
+                finish = FlowTransitionFinish.unfinish,
                 state = FlowTransitionType.start
             });
             return "";
